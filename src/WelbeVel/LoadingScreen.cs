@@ -1,0 +1,7 @@
+namespace WelbeVel
+{
+    public class LoadingScreen : Singleton<LoadingScreen>
+    {
+        public bool EnableAd = true;
+    }
+}
