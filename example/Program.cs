@@ -69,8 +69,6 @@ void Show(string step)
         + ", gear hint " + (hud.gearShiftArrow.gameObject.activeSelf ? hud.gearShiftArrow.sprite : "hidden")
         + ", camera hint " + (hud.cameraHelp.activeSelf ? "shown" : "hidden")
         + "\n  camera on " + Camera.main.transform.parent
-        + ", trailer door at " + mission.currentTruck.trailer.GetComponent<TrailerController>().door.localRotation.eulerAngles.x.ToString("F0") + " deg"
-        + ", car fixed to trailer " + (mission.currentCar.GetComponent<FixedJoint>() != null)
         + ", money " + data.totalmoney);
 }
 

@@ -3,7 +3,6 @@
 // host's physics: they move a vehicle and send the trigger messages.
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using WelbeVel;
 using WelbeVel.IAP;
@@ -35,8 +34,8 @@ public static class Scene
         audio.sources = new[] { audio.gameObject.AddComponent<AudioSource>() };
         IAPManagers iap = Add<IAPManagers>("IAP", root);
         iap.failPurchaseMenu = FailMenu;
-        iap.products.Add(new vg_IAPManagers.IAPProduct { productID = "coins_pack", productType = ProductType.Consumable, price = 0.99f, readableName = "Coins pack" });
-        iap.products.Add(new vg_IAPManagers.IAPProduct { productID = "money_pack", productType = ProductType.Consumable, price = 1.99f });
+        iap.products.Add(new vg_IAPManagers.IAPProduct { productID = "coins_pack" });
+        iap.products.Add(new vg_IAPManagers.IAPProduct { productID = "money_pack" });
         BuildHud();
 
         Transform prefabs = Obj("Prefabs", root).transform;

@@ -1,6 +1,5 @@
-// Stand-in for the Unity engine's services and built-in components: time, PlayerPrefs (a file in the working
-// directory), the console, the camera, physics bodies, renderers (colours kept, nothing drawn), the sound device
-// (prints the clip played) and the platform (this stand-in's own, LinuxPlayer).
+// Stand-in for the Unity engine's services and built-in components. PlayerPrefs live in a file in the working
+// directory; the renderer keeps colours and draws nothing; the sound device prints the clip played.
 using System;
 using System.Collections.Generic;
 using System.IO;

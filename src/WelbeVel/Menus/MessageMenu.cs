@@ -12,13 +12,5 @@ namespace WelbeVel.Menus
         public MessageType type;
         public Action yesAnswer;
         public Action noAnswer;
-
-        public void Answer(bool yes)
-        {
-            Action answer = yes ? yesAnswer : noAnswer;
-            if (answer != null)
-                answer();
-            gameObject.SetActive(false);
-        }
     }
 }
