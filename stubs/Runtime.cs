@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's services and built-in components. PlayerPrefs live in a file in the working
-// directory; the renderer keeps colours and draws nothing; the sound device prints the clip played.
+// directory, written on Save and when the program ends; the renderer keeps colours and draws nothing; the sound
+// device prints the clip played.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,21 +21,16 @@ namespace UnityEngine
             ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(file))
             : new Dictionary<string, string>();
 
+        static PlayerPrefs()
+        {
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => Save();
+        }
+
         public static int GetInt(string key, int defaultValue = 0) => keys.TryGetValue(key, out string v) ? int.Parse(v) : defaultValue;
         public static string GetString(string key, string defaultValue = "") => keys.TryGetValue(key, out string v) ? v : defaultValue;
-        public static void SetInt(string key, int value) => SetString(key, value.ToString());
-
-        public static void SetString(string key, string value)
-        {
-            keys[key] = value;
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            keys.Clear();
-            Save();
-        }
+        public static void SetInt(string key, int value) => keys[key] = value.ToString();
+        public static void SetString(string key, string value) => keys[key] = value;
+        public static void DeleteAll() => keys.Clear();
 
         public static void Save() => File.WriteAllText(file, JsonSerializer.Serialize(keys));
     }
