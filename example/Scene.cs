@@ -94,7 +94,6 @@ public static class Scene
 
     public static void Leave(CarPlayer vehicle, ParkSpot spot)
     {
-        vehicle.transform.position = spot.transform.position + new Vector3(0, 0, 8);
         Park(vehicle, spot, 0, true);
         spot.gameObject.SendMessage("OnTriggerExit", vehicle.GetComponent<Collider>());
     }
