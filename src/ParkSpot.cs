@@ -62,7 +62,7 @@ public class ParkSpot : MonoBehaviour {
 
     void OnTriggerExit(Collider other)
     {
-        if (other.tag == "Car")
+        if (other.tag == "Car" || other.tag == "Truck")
         {
             GameHud.instance.SetSpotfinder(true);
             GameHud.instance.ToggleCameraHelp(false);

@@ -20,6 +20,7 @@ public class ParkTimer : MonoBehaviour {
     public AudioClip completeSound;
 
     Tween[] tweens = new Tween[2];
+    IEnumerator countDown;
     public bool isCounting { get; private set; }
 
     public Action onComplete;
@@ -34,7 +35,7 @@ public class ParkTimer : MonoBehaviour {
     {
         if (isCounting == false)
         {
-            StartCoroutine(CountDown());
+            StartCoroutine(countDown = CountDown());
             image.color = Color.white;
             isCounting = true;
         }
@@ -55,7 +56,8 @@ public class ParkTimer : MonoBehaviour {
         isCounting = false;
         time = 0;
         transform.localScale = oldScale;
-        StopCoroutine(CountDown());
+        if (countDown != null)
+            StopCoroutine(countDown);
         foreach (var t in tweens)
         {
             if (t != null)

@@ -247,6 +247,10 @@ public class JobTests
         Assert.Equal(Color.red, Colour(spot));
         Assert.True(spot.ParkingText.activeSelf);
         Assert.True(hud.spotFinder.gameObject.activeSelf);
+
+        Scene.Park(mission.currentTruck, spot, 2, true);
+        Scene.Leave(mission.currentTruck, spot);
+        Assert.Equal(Color.red, Colour(spot));
     }
 
     [Fact]
@@ -254,6 +258,11 @@ public class JobTests
     {
         Host.Run(0.1f);
         Image image = hud.parkTimer.GetComponent<Image>();
+        Scene.Park(mission.currentCar, mission.currentParkSpot, 2, true);
+        Host.Run(1);
+        Scene.Park(mission.currentCar, mission.currentParkSpot, 2, false);
+        Host.Run(3);
+        Assert.Equal(0, mission.currentParkSpotIndex);
         var sprites = new List<string>();
         string sounds = Output(() =>
         {
