@@ -58,13 +58,12 @@ public class Mission : MonoBehaviour {
 			Destroy(GameManager.instance.currentCar.gameObject);
 
 
-		currentTruck = Instantiate (GameData.instance.cars[GameData.instance.currentCarNumber], truckSpawnPoint.transform.position, truckSpawnPoint.transform.rotation) as CarPlayer;
+		currentTruck = Instantiate (GameData.instance.cars[GameData.instance.currentCarNumber], truckSpawnPoint.transform.position, truckSpawnPoint.transform.rotation);
         GameManager.instance.currentTruck = currentTruck;
         currentTruck.GetComponent<TrailerSpawner>().SpawnTrailer();
         trailerController = currentTruck.trailer.GetComponent<TrailerController>();
 
-		GameObject _car = Instantiate(currentTruck.gameObject.GetComponent<ShopItem>().car, spawnPoint.transform.position, spawnPoint.transform.rotation) as GameObject;
-		currentCar = _car.GetComponent<CarPlayer>();
+		currentCar = Instantiate(currentTruck.gameObject.GetComponent<ShopItem>().car, spawnPoint.transform.position, spawnPoint.transform.rotation).GetComponent<CarPlayer>();
 
 		RegisterTrailerMission ();
 
