@@ -80,7 +80,7 @@ public class GameData : Singleton<GameData>
 
 	void GetFreeCoints()
 	{
-		if (freeCoinsDate + 864000000000L < DateTime.Now.ToFileTime())        {
+		if (freeCoinsDate + TimeSpan.TicksPerDay < DateTime.Now.ToFileTime())        {
 			freeCoinsDate = DateTime.Now.ToFileTime();
 			PlayerPrefs.SetString("freeCoinsDate", freeCoinsDate.ToString ());
             if (totalCoins < 3)
@@ -92,7 +92,7 @@ public class GameData : Singleton<GameData>
 
 	public bool LastTimeFreeCoin()
     {
-        if (randomCoinDate + 36000000000L < DateTime.Now.ToFileTime() && totalCoins < 80)
+        if (randomCoinDate + TimeSpan.TicksPerHour < DateTime.Now.ToFileTime() && totalCoins < 80)
         {
             return true;
         }
