@@ -21,7 +21,7 @@ public class SpotFinder : MonoBehaviour {
             return;
 
         Vector3 vectorToTarget = worldObject.position - cam.position;
-        float angle = -Mathf.Atan2(vectorToTarget.x, vectorToTarget.z) * 180 / Mathf.PI;
+        float angle = -Mathf.Atan2(vectorToTarget.x, vectorToTarget.z) * Mathf.Rad2Deg;
         angle += cam.eulerAngles.y;
         UI_Element.eulerAngles = new Vector3(0, 0, angle);
     }

@@ -112,7 +112,7 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public const float PI = (float)Math.PI;
+        public const float Rad2Deg = (float)(180 / Math.PI);
         public static int Max(int a, int b) => Math.Max(a, b);
         public static float Max(float a, float b) => Math.Max(a, b);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
