@@ -90,13 +90,13 @@ public class ParkSpot : MonoBehaviour {
         }
     }
 
-    public void SetParkSpotSilouette(Color silouette, float aplha)
+    public void SetParkSpotSilouette(Color silouette, float alpha)
     {
         if (meshRenderer == null)
             return;
         foreach (MeshRenderer mesh in meshRenderer)
         {
-            mesh.sharedMaterial.SetColor("_Color3", silouette * aplha);
+            mesh.sharedMaterial.SetColor("_Color3", silouette * alpha);
         }
     }
 
